@@ -8,6 +8,8 @@ using Ralrotix.Column.Entities;
 using Ralrotix.Column.Services;
 using Ralrotix.Utility;
 using Ralrotix.Utility.Text;
+using ColumnEntity = Ralrotix.Column.Entities.ColumnEntity;
+using ColumnService = Ralrotix.Column.Services.ColumnService;
 
 namespace Ralrotix.Article.Caches
 {

@@ -484,7 +484,7 @@ namespace Ralrotix.Article.Repositories
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append(" SELECT");
-            strSql.Append("     a.ArticleID, a.Title, a.SecondTitle, a.Description, a.Keywords, a.CustomUrl, a.ExternalLinks, a.ImgFormat, a.CreatedByUserID, a.CreatedTime, a.PublicUser, a.PublicTime, a.OrderTime, a.isPublic, a.isRecommend, a.isTop, u.RealName, l.View, (CASE TO_DAYS(l.DayViewTime) WHEN TO_DAYS(NOW()) THEN l.DayView ELSE 0 END), (CASE WEEK(l.WeekViewTime, 1) WHEN WEEK(NOW(), 1) THEN l.WeekView ELSE 0 END), (CASE MONTH(l.MouthViewTime) WHEN MONTH(NOW()) THEN l.MouthView ELSE 0 END), (CASE YEAR(l.YearViewTime) WHEN YEAR(NOW()) THEN l.YearView ELSE 0 END)");
+            strSql.Append("     a.ArticleID, a.Title, a.SecondTitle, a.Description, a.Keywords, a.CustomUrl, a.ExternalLinks, a.ImgFormat, a.CreatedByUserID, a.CreatedTime, a.PublicUser, a.PublicTime, a.OrderTime, a.isPublic, a.isRecommend, a.isTop, u.RealName, l.View, (CASE TO_DAYS(l.DayViewTime) WHEN TO_DAYS(NOW()) THEN l.DayView ELSE 0 END), (CASE YEARWEEK(l.WeekViewTime, 1) WHEN YEARWEEK(NOW(), 1) THEN l.WeekView ELSE 0 END), (CASE EXTRACT(YEAR_MONTH FROM l.MouthViewTime) WHEN EXTRACT(YEAR_MONTH FROM NOW()) THEN l.MouthView ELSE 0 END), (CASE YEAR(l.YearViewTime) WHEN YEAR(NOW()) THEN l.YearView ELSE 0 END)");
             strSql.Append(" FROM");
             strSql.Append("     article_articles AS a ");
             strSql.Append("     LEFT JOIN article_content AS c");
