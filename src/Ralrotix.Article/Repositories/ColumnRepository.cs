@@ -32,7 +32,7 @@ namespace Ralrotix.Article.Repositories
             strSql.Append(" FROM article_articlecolumns");
             strSql.Append(" WHERE ArticleID = ?ArticleID AND ColumnID = ?ColumnID ");
             strSql.Append(" );");
-            strSql.Append(" SELECT LAST_INSERT_ID();");
+            strSql.Append(" SELECT IF(ROW_COUNT() > 0, LAST_INSERT_ID(), 0);");
             MySqlParameter[] parameters = {
                     new MySqlParameter("?ArticleID", MySqlDbType.Int32)
                     ,new MySqlParameter("?ColumnID", MySqlDbType.Int32)

@@ -48,7 +48,7 @@ namespace Ralrotix.Article.Repositories
             strSql.Append(" FROM article_articletags");
             strSql.Append(" WHERE ArticleID = ?ArticleID AND TagID = ?TagID ");
             strSql.Append(" );");
-            strSql.Append(" SELECT LAST_INSERT_ID();");
+            strSql.Append(" SELECT IF(ROW_COUNT() > 0, LAST_INSERT_ID(), 0);");
             MySqlParameter[] parameters = new MySqlParameter[]
 			{
 				    new MySqlParameter("?ArticleID", MySqlDbType.Int32),
