@@ -106,7 +106,7 @@ namespace Ralrotix.Tests
         {
             int id = InsertArticle(NewKey(), DateTime.Now), other = InsertArticle(NewKey(), DateTime.Now);
             new ArticleInfoService().Insert(new ArticleInfoEntity { ArticleID = id, ArticleInfoKey = ArticleInfoKeyEnum.VideoLink, ArticleInfoValue = "v", CreatedTime = DateTime.Now });
-            new ColumnService().Insert(new ColumnEntity { ArticleID = id, ColumnID = 1, CreatedTime = DateTime.Now });
+            new ColumnService().Insert(new ColumnEntity { ArticleID = id, ColumnID = InsertColumn(0), CreatedTime = DateTime.Now });
             new TagService().Insert(new TagEntity { ArticleID = id, TagID = 1, CreatedTime = DateTime.Now });
 
             Assert.True(service.Delete(id, other));

@@ -36,29 +36,29 @@ namespace Ralrotix.Tests
         [Fact]
         public void ColumnLinksAreAddedOnceUpdatedListedAndDeleted()
         {
-            int id = InsertArticle(NewKey(), DateTime.Now);
-            ColumnEntity link = new ColumnEntity { ArticleID = id, ColumnID = 7, CreatedTime = DateTime.Now };
+            int id = InsertArticle(NewKey(), DateTime.Now), first = InsertColumn(0), second = InsertColumn(0), third = InsertColumn(0);
+            ColumnEntity link = new ColumnEntity { ArticleID = id, ColumnID = first, CreatedTime = DateTime.Now };
             int linkID = columnService.Insert(link);
-            columnService.Insert(new ColumnEntity { ArticleID = id, ColumnID = 9, CreatedTime = DateTime.Now.AddDays(-1) });
+            columnService.Insert(new ColumnEntity { ArticleID = id, ColumnID = third, CreatedTime = DateTime.Now.AddDays(-1) });
 
             Assert.True(linkID > 0);
             Assert.Equal(0, columnService.Insert(link));
             link.ArticleColumnID = linkID;
-            link.ColumnID = 8;
+            link.ColumnID = second;
             Assert.True(columnService.Update(link));
-            Assert.Equal(8, columnService.GetEntity(linkID).ColumnID);
+            Assert.Equal(second, columnService.GetEntity(linkID).ColumnID);
 
             string where = "ArticleID = " + id;
             Assert.Equal(2, columnService.GetListCount(where));
             Assert.True(columnService.GetListCount() >= 2);
-            Assert.Equal(new[] { 8, 9 }, columnService.GetList(where).Select(c => c.ColumnID));
+            Assert.Equal(new[] { second, third }, columnService.GetList(where).Select(c => c.ColumnID));
             Assert.Contains(columnService.GetList(), c => c.ArticleColumnID == linkID);
-            Assert.Equal(new[] { 9 }, columnService.GetList(1, where, "CreatedTime ASC").Select(c => c.ColumnID));
-            Assert.Equal(new[] { 9 }, columnService.GetList(where, string.Empty, 2, 1).Select(c => c.ColumnID));
+            Assert.Equal(new[] { third }, columnService.GetList(1, where, "CreatedTime ASC").Select(c => c.ColumnID));
+            Assert.Equal(new[] { third }, columnService.GetList(where, string.Empty, 2, 1).Select(c => c.ColumnID));
             Assert.Contains(columnService.GetList("ArticleColumnID DESC", 1, 1), c => c.ArticleColumnID >= linkID);
 
-            Assert.True(columnService.Delete(id, 8));
-            Assert.Equal(new[] { 9 }, columnService.GetList(where).Select(c => c.ColumnID));
+            Assert.True(columnService.Delete(id, second));
+            Assert.Equal(new[] { third }, columnService.GetList(where).Select(c => c.ColumnID));
             Assert.True(columnService.Delete(id));
             Assert.Equal(0, columnService.GetListCount(where));
         }
@@ -97,7 +97,7 @@ namespace Ralrotix.Tests
         public void AnExistingPairIsNotAddedAgainAlsoOnAPooledConnection()
         {
             int id = InsertArticle(NewKey(), DateTime.Now);
-            ColumnEntity link = new ColumnEntity { ArticleID = id, ColumnID = 3, CreatedTime = DateTime.Now };
+            ColumnEntity link = new ColumnEntity { ArticleID = id, ColumnID = InsertColumn(0), CreatedTime = DateTime.Now };
             TagEntity tag = new TagEntity { ArticleID = id, TagID = 3, CreatedTime = DateTime.Now };
             columnService.Insert(link);
             tagService.Insert(tag);
@@ -120,7 +120,7 @@ namespace Ralrotix.Tests
         public void AWhereOrOrderThatSecUtilityRejectsGivesNothing(string format)
         {
             int id = InsertArticle(NewKey(), DateTime.Now);
-            columnService.Insert(new ColumnEntity { ArticleID = id, ColumnID = 3, CreatedTime = DateTime.Now });
+            columnService.Insert(new ColumnEntity { ArticleID = id, ColumnID = InsertColumn(0), CreatedTime = DateTime.Now });
             tagService.Insert(new TagEntity { ArticleID = id, TagID = 3, CreatedTime = DateTime.Now });
             string where = string.Format(format, id), tooLong = "ArticleID = " + id + new string(' ', 250) + "AND 1 = 1";
 
