@@ -10,6 +10,14 @@ namespace Ralrotix.Utility
     /// </summary>
     public static class MySQLPlus
     {
+        /// <summary>
+        /// 调用程序配置文件中的连接字符串
+        /// </summary>
+        private static string ConnectionString
+        {
+            get { return ConfigurationManager.ConnectionStrings["MySQL"].ConnectionString; }
+        }
+
         #region 执行语句
         /// <summary>
         /// 执行语句，返回第一行第一列
@@ -18,7 +26,7 @@ namespace Ralrotix.Utility
         /// <param name="Parameters">参数</param>
         public static object ExecuteScalar(StringBuilder StrSql, params MySqlParameter[] Parameters)
         {
-            using (MySqlConnection conn = new MySqlConnection(ConfigurationManager.ConnectionStrings["MySQL"].ConnectionString))
+            using (MySqlConnection conn = new MySqlConnection(ConnectionString))
             {
                 return CreateCommand(conn, StrSql, Parameters).ExecuteScalar();
             }
@@ -31,7 +39,7 @@ namespace Ralrotix.Utility
         /// <param name="Parameters">参数</param>
         public static int ExecuteNonQuery(StringBuilder StrSql, params MySqlParameter[] Parameters)
         {
-            using (MySqlConnection conn = new MySqlConnection(ConfigurationManager.ConnectionStrings["MySQL"].ConnectionString))
+            using (MySqlConnection conn = new MySqlConnection(ConnectionString))
             {
                 return CreateCommand(conn, StrSql, Parameters).ExecuteNonQuery();
             }
@@ -44,7 +52,7 @@ namespace Ralrotix.Utility
         /// <param name="Parameters">参数</param>
         public static MySqlDataReader ExecuteReader(StringBuilder StrSql, params MySqlParameter[] Parameters)
         {
-            MySqlConnection conn = new MySqlConnection(ConfigurationManager.ConnectionStrings["MySQL"].ConnectionString);
+            MySqlConnection conn = new MySqlConnection(ConnectionString);
             try
             {
                 return CreateCommand(conn, StrSql, Parameters).ExecuteReader(CommandBehavior.CloseConnection);
