@@ -17,6 +17,7 @@ namespace Ralrotix.Tests
     {
         private readonly ArticleCache cache = new ArticleCache();
         private readonly ColumnService columnService = new ColumnService();
+        private readonly Ralrotix.Column.Services.ColumnService columnTree = new Ralrotix.Column.Services.ColumnService();
 
         /// <summary>
         /// 插入一篇文章并放入栏目
@@ -68,9 +69,9 @@ namespace Ralrotix.Tests
         public void SearchLeavesOutTheEditorSubtreeAndTheSystemColumn()
         {
             string key = NewKey();
-            int editorChild = InsertColumn(new Ralrotix.Column.Services.ColumnService().GetEntityByColumnName("编辑").ColumnID), other = InsertColumn(0);
+            int editorChild = InsertColumn(columnTree.GetEntityByColumnName("编辑").ColumnID), other = InsertColumn(0);
             InsertArticleInColumn(key, editorChild, DateTime.Now);
-            InsertArticleInColumn(key, new Ralrotix.Column.Services.ColumnService().GetEntityByColumnName("系统分类").ColumnID, DateTime.Now);
+            InsertArticleInColumn(key, columnTree.GetEntityByColumnName("系统分类").ColumnID, DateTime.Now);
             int found = InsertArticleInColumn(key, other, DateTime.Now);
             string where = string.Format("a.Keywords = '{0}'", key);
 
