@@ -14,8 +14,8 @@ CREATE TABLE IF NOT EXISTS article_articles (
     PublicTime DATETIME,
     OrderTime DATETIME,
     isPublic INT,
-    isRecommend BIT(1),
-    isTop BIT(1)
+    isRecommend TINYINT(1),
+    isTop TINYINT(1)
 );
 
 -- 文章内容，以文章编号为主键（无自增），插入后 LAST_INSERT_ID() 仍是文章编号

@@ -34,12 +34,14 @@ namespace Ralrotix.Tests
 
             Assert.True(service.Update(entity));
             Assert.True(service.Update("isTop", "1", first, second));
+            Assert.True(service.Update("SecondTitle", "It's 副标题", second));
 
             ArticleEntity changed = service.GetEntity(first);
             Assert.Equal("改过的标题", changed.Title);
             Assert.Equal("改过的内容", changed.ArticleContent);
             Assert.True(changed.isTop);
             Assert.True(service.GetEntity(second).isTop);
+            Assert.Equal("It's 副标题", service.GetEntity(second).SecondTitle);
         }
 
         [Fact]

@@ -229,9 +229,13 @@ namespace Ralrotix.Article.Repositories
             ArticleIDs.Append(")");                              //-- 结束
             StringBuilder StrSql = new StringBuilder();
             StrSql.Append(" UPDATE article_articles SET ");
-            StrSql.AppendFormat(" {0} = {1}", ColumnName, ColumnValue);
+            StrSql.AppendFormat(" {0} = ?ColumnValue", ColumnName);
             StrSql.AppendFormat(" WHERE ArticleID IN {0}", ArticleIDs.ToString());
-            return MySQLPlus.ExecuteNonQuery(StrSql) > 0;
+            MySqlParameter[] Parameters ={
+                                                  new MySqlParameter("?ColumnValue", MySqlDbType.VarChar)
+                                              };
+            Parameters[0].Value = ColumnValue;
+            return MySQLPlus.ExecuteNonQuery(StrSql, Parameters) > 0;
         }
         #endregion
 
