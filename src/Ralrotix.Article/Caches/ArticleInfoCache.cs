@@ -14,10 +14,9 @@ namespace Ralrotix.Article.Caches
             return CacheHelper.get<IList<ArticleInfoEntity>>(
             (out IList<ArticleInfoEntity> data) =>
             {
-                object data_O = CacheHelper.getCache(cacheKey);
-                bool has = data_O != null;
-                data = data_O == null ? null : (IList<ArticleInfoEntity>)data_O;
-                return has;
+                object o = CacheHelper.getCache(cacheKey);
+                data = o == null ? null : (IList<ArticleInfoEntity>)o;
+                return o != null;
             },
             () =>
             {
