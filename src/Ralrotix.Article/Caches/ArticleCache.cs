@@ -404,15 +404,15 @@ namespace Ralrotix.Article.Caches
         /// <summary>
         /// 获得节点栏目递归
         /// </summary>
-        private void RecursiveArticleColumn(IList<ColumnEntity> query, List<ColumnEntity> l, int ColumnID)
+        private void RecursiveArticleColumn(IList<ColumnEntity> list, List<ColumnEntity> columns, int ColumnID)
         {
-            foreach (ColumnEntity c in query)
+            foreach (ColumnEntity c in list)
             {
                 if (c.ParentID.Equals(ColumnID))
                 {
-                    l.Add(c);
+                    columns.Add(c);
                     //递归筛选子栏目
-                    RecursiveArticleColumn(query, l, c.ColumnID);
+                    RecursiveArticleColumn(list, columns, c.ColumnID);
                 }
             }
         }
