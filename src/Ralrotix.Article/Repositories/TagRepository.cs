@@ -93,7 +93,7 @@ namespace Ralrotix.Article.Repositories
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append(" DELETE FROM article_articletags");
-            strSql.AppendFormat(" WHERE ArticleID = ?ArticleID AND TagID = ?TagID ", TagID);
+            strSql.Append(" WHERE ArticleID = ?ArticleID AND TagID = ?TagID ");
             MySqlParameter[] parameters = new MySqlParameter[]
 			{
 				    new MySqlParameter("?ArticleID", MySqlDbType.Int32),
@@ -126,9 +126,7 @@ namespace Ralrotix.Article.Repositories
             parameters[1].Value = entity.ArticleID;
             parameters[2].Value = entity.TagID;
             parameters[3].Value = entity.CreatedTime;
-            {
-                return MySQLPlus.ExecuteNonQuery(strSql, parameters) > 0;
-            }
+            return MySQLPlus.ExecuteNonQuery(strSql, parameters) > 0;
         }
 
         /// <summary>
