@@ -394,25 +394,25 @@ namespace Ralrotix.Article.Repositories
             {
                 while (rdr.Read())
                 {
-                    ArticleEntity entity = new ArticleEntity();
+                    ArticleEntity entity = new ArticleEntity
                     {
-                        entity.ArticleID = rdr.IsDBNull(0) ? 0 : rdr.GetInt32(0);
-                        entity.Title = rdr.IsDBNull(1) ? string.Empty : rdr.GetString(1);
-                        entity.SecondTitle = rdr.IsDBNull(2) ? string.Empty : rdr.GetString(2);
-                        entity.Description = rdr.IsDBNull(3) ? string.Empty : rdr.GetString(3);
-                        entity.Keywords = rdr.IsDBNull(4) ? string.Empty : rdr.GetString(4);
-                        entity.CustomUrl = rdr.IsDBNull(5) ? string.Empty : rdr.GetString(5);
-                        entity.ExternalLinks = rdr.IsDBNull(6) ? string.Empty : rdr.GetString(6);
-                        entity.ImgFormat = rdr.IsDBNull(7) ? string.Empty : rdr.GetString(7);
-                        entity.CreatedByUserID = rdr.IsDBNull(8) ? 0 : rdr.GetInt32(8);
-                        entity.CreatedTime = rdr.IsDBNull(9) ? DateTime.Now : rdr.GetDateTime(9);
-                        entity.PublicUser = rdr.IsDBNull(10) ? string.Empty : rdr.GetString(10);
-                        entity.PublicTime = rdr.IsDBNull(11) ? DateTime.Now : rdr.GetDateTime(11);
-                        entity.OrderTime = rdr.IsDBNull(12) ? DateTime.Now : rdr.GetDateTime(12);
-                        entity.isPublic = rdr.IsDBNull(13) ? false : rdr.GetBoolean(13);
-                        entity.isRecommend = rdr.IsDBNull(14) ? false : rdr.GetBoolean(14);
-                        entity.isTop = rdr.IsDBNull(15) ? false : rdr.GetBoolean(15);
-                    }
+                        ArticleID = rdr.IsDBNull(0) ? 0 : rdr.GetInt32(0),
+                        Title = rdr.IsDBNull(1) ? string.Empty : rdr.GetString(1),
+                        SecondTitle = rdr.IsDBNull(2) ? string.Empty : rdr.GetString(2),
+                        Description = rdr.IsDBNull(3) ? string.Empty : rdr.GetString(3),
+                        Keywords = rdr.IsDBNull(4) ? string.Empty : rdr.GetString(4),
+                        CustomUrl = rdr.IsDBNull(5) ? string.Empty : rdr.GetString(5),
+                        ExternalLinks = rdr.IsDBNull(6) ? string.Empty : rdr.GetString(6),
+                        ImgFormat = rdr.IsDBNull(7) ? string.Empty : rdr.GetString(7),
+                        CreatedByUserID = rdr.IsDBNull(8) ? 0 : rdr.GetInt32(8),
+                        CreatedTime = rdr.IsDBNull(9) ? DateTime.Now : rdr.GetDateTime(9),
+                        PublicUser = rdr.IsDBNull(10) ? string.Empty : rdr.GetString(10),
+                        PublicTime = rdr.IsDBNull(11) ? DateTime.Now : rdr.GetDateTime(11),
+                        OrderTime = rdr.IsDBNull(12) ? DateTime.Now : rdr.GetDateTime(12),
+                        isPublic = rdr.IsDBNull(13) ? false : rdr.GetBoolean(13),
+                        isRecommend = rdr.IsDBNull(14) ? false : rdr.GetBoolean(14),
+                        isTop = rdr.IsDBNull(15) ? false : rdr.GetBoolean(15)
+                    };
                     list.Add(entity);
                 }
             }
