@@ -9,7 +9,7 @@ using Ralrotix.Utility.Text;
 namespace Ralrotix.Article.Services
 {
     /// <summary>
-    /// 标签标签标签信息相关的业务实现类
+    /// 文章标签信息相关的业务实现类
     /// </summary>
     public class TagService
     {
@@ -34,9 +34,9 @@ namespace Ralrotix.Article.Services
         #region 信息管理
 
         /// <summary>
-        /// 添加一条标签标签信息。
+        /// 添加一条文章标签信息。
         /// </summary>
-        /// <param name="entity">待添加标签标签信息实体</param>
+        /// <param name="entity">待添加文章标签信息实体</param>
         /// <returns>返回添加记录的标签编号,为0时表示添加失败</returns>
         public Int32 Insert(TagEntity entity)
         {
@@ -65,9 +65,9 @@ namespace Ralrotix.Article.Services
         }
 
         /// <summary>
-        /// 更新一条标签标签信息。
+        /// 更新一条文章标签信息。
         /// </summary>
-        /// <param name="entity">待修改的标签标签实体</param>
+        /// <param name="entity">待修改的文章标签实体</param>
         /// <returns>是否操作成功</returns>
         public Boolean Update(TagEntity entity)
         {
@@ -75,10 +75,10 @@ namespace Ralrotix.Article.Services
         }
 
         /// <summary>
-        /// 从数据源中获取一个标签标签实体。
+        /// 从数据源中获取一个文章标签实体。
         /// </summary>
         /// <param name="TagID">要获取信息的标签的编号</param>
-        /// <returns>目标标签标签信息</returns>
+        /// <returns>目标文章标签信息</returns>
         public TagEntity GetEntity(Int32 TagID)
         {
             return _repository.GetEntity(TagID);
@@ -88,22 +88,22 @@ namespace Ralrotix.Article.Services
 
         #region 统计管理
 
-        #region 获取符合条件的标签标签信息总数
+        #region 获取符合条件的文章标签信息总数
 
         /// <summary>
-        /// 获取符合条件的标签标签数目。
+        /// 获取符合条件的文章标签数目。
         /// </summary>
-        /// <returns>标签标签数目</returns>
+        /// <returns>文章标签数目</returns>
         public Int32 GetListCount()
         {
             return GetListCount(String.Empty);
         }
 
         /// <summary>
-        /// 获取符合条件的标签标签数目。
+        /// 获取符合条件的文章标签数目。
         /// </summary>
         /// <param name="strWhere">条件描述</param>
-        /// <returns>标签标签数目</returns>
+        /// <returns>文章标签数目</returns>
         public Int32 GetListCount(String strWhere)
         {
             try
@@ -117,28 +117,28 @@ namespace Ralrotix.Article.Services
             return _repository.GetListCount(strWhere);
         }
 
-        #endregion 获取符合条件的标签标签信息总数
+        #endregion 获取符合条件的文章标签信息总数
 
         #endregion 统计管理
 
         #region 列表管理
 
-        #region 获取一个标签标签对象列表
+        #region 获取一个文章标签对象列表
 
         /// <summary>
-        /// 获取符合条件的标签标签对象列表。
+        /// 获取符合条件的文章标签对象列表。
         /// </summary>
-        /// <returns>标签标签对象列表</returns>
+        /// <returns>文章标签对象列表</returns>
         public IList<TagEntity> GetList()
         {
             return GetList(string.Empty);
         }
 
         /// <summary>
-        /// 获取符合条件的标签标签对象列表。
+        /// 获取符合条件的文章标签对象列表。
         /// </summary>
         /// <param name="strWhere">条件描述</param>
-        /// <returns>标签标签对象列表</returns>
+        /// <returns>文章标签对象列表</returns>
         public IList<TagEntity> GetList(String strWhere)
         {
             try
@@ -153,12 +153,12 @@ namespace Ralrotix.Article.Services
         }
 
         /// <summary>
-        /// 获取符合条件的标签标签对象列表。
+        /// 获取符合条件的文章标签对象列表。
         /// </summary>
         /// <param name="Top">要获取记录的条数</param>
         /// <param name="strWhere">strWhere条件</param>
         /// <param name="filedOrder">排序条件</param>
-        /// <returns>标签标签对象列表</returns>
+        /// <returns>文章标签对象列表</returns>
         public IList<TagEntity> GetList(Int32 Top, String strWhere, String filedOrder)
         {
             try
@@ -173,30 +173,30 @@ namespace Ralrotix.Article.Services
             return _repository.GetList(Top, strWhere, filedOrder);
         }
 
-        #endregion 获取一个标签标签对象列表
+        #endregion 获取一个文章标签对象列表
 
-        #region 获取分页标签标签对象列表
+        #region 获取分页文章标签对象列表
 
         /// <summary>
-        /// 获取分页标签标签对象列表。
+        /// 获取分页文章标签对象列表。
         /// </summary>
         /// <param name="filedOrder">排序条件。</param>
         /// <param name="PageIndex">当前页索引。</param>
         /// <param name="PageSize">每页显示的记录。</param>
-        /// <returns>分页标签标签对象列表</returns>
+        /// <returns>分页文章标签对象列表</returns>
         public IList<TagEntity> GetList(String filedOrder, Int32 PageIndex, Int32 PageSize)
         {
             return GetList(String.Empty, filedOrder, PageIndex, PageSize);
         }
 
         /// <summary>
-        /// 获取分页标签标签对象列表。
+        /// 获取分页文章标签对象列表。
         /// </summary>
         /// <param name="strWhere">条件描述</param>
         /// <param name="filedOrder">排序条件。</param>
         /// <param name="PageIndex">当前页索引。</param>
         /// <param name="PageSize">每页显示的记录。</param>
-        /// <returns>分页标签标签对象列表</returns>
+        /// <returns>分页文章标签对象列表</returns>
         public IList<TagEntity> GetList(String strWhere, String filedOrder, Int32 PageIndex, Int32 PageSize)
         {
             try
@@ -211,7 +211,7 @@ namespace Ralrotix.Article.Services
             return _repository.GetList(strWhere, filedOrder, PageIndex, PageSize);
         }
 
-        #endregion 获取分页标签标签对象列表
+        #endregion 获取分页文章标签对象列表
 
         #endregion 列表管理
 
